@@ -1,0 +1,112 @@
+using Sirenix.OdinInspector;
+using UnityEngine;
+using Assets.Plugins.Syvavik.Utils;
+public class ObjectTween : MonoBehaviour
+{
+    public delegate void finishedEvent();
+
+    [ShowInInspector]
+    private float _timeElapsed;
+    private bool _finished;
+    [ShowInInspector]
+    private Vector2 _begin;
+    [ShowInInspector]
+    private Vector2 _end;
+
+    public bool shrink;
+    private Vector2 _sizeBegin;
+    private Vector2 _sizeEnd;
+
+    public event finishedEvent Finished;
+
+    public float totalTime;
+    public bool expand;
+
+    public RectTransform rect;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        rect = transform as RectTransform;
+        _timeElapsed = 0;
+        _finished = false;
+        _end = Vector2.zero;
+        if(shrink)
+        {
+            _sizeBegin = transform.localScale;
+            _sizeEnd = Vector2.zero;
+        }
+        else if(expand)
+        {
+            _sizeBegin = Vector2.zero;
+            _sizeEnd = transform.localScale;
+        }
+        else
+        {
+            _sizeBegin = transform.localScale;
+            _sizeEnd = transform.localScale;
+        }
+        
+        rect.anchoredPosition = _begin;
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if(_timeElapsed < totalTime)
+        {
+            var rt = transform as RectTransform;
+            _timeElapsed += Time.deltaTime;
+            rect.anchoredPosition = Vector2.Lerp(_begin, _end, _timeElapsed / totalTime);
+            transform.localScale = Vector2.Lerp(_sizeBegin, _sizeEnd, _timeElapsed / totalTime);
+
+        }
+        else if(!_finished)
+        {
+            _finished = true;
+            Finished?.Invoke();
+        }
+    }
+
+    public static ObjectTween CreateTween(GameObject gameObject, float totalTime = .5f)
+    {
+        var tween = gameObject.AddComponent<ObjectTween>();
+        tween.totalTime = totalTime;
+
+        tween._begin = gameObject.transform.localPosition;
+
+        return tween;
+    }
+
+    public static ObjectTween CreateTweenWithTempObject(GameObject go, GameObject newParent, float totalTime = .5f)
+    {
+        var rect = new GameObject("TempObject", typeof(RectTransform));
+        GeneralUtils.AbsorbTransform(rect.transform, go.transform);
+        go.transform.SetParent(newParent.transform, true);
+
+        var tween = go.AddComponent<ObjectTween>();
+        
+        tween._begin = go.transform.localPosition;
+
+        tween.totalTime = totalTime;
+
+        tween.Finished += () =>
+        {
+            Destroy(rect);
+        };
+
+        return tween;
+    }
+
+
+    public static ObjectTween CreateTween(GameObject go, GameObject start, float totalTime = .5f)
+    {
+        var tween = go.AddComponent<ObjectTween>();
+        tween.totalTime = totalTime;
+
+        tween._begin = start.transform.position - go.transform.position;
+
+        return tween;
+    }
+}
