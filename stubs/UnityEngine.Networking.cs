@@ -92,6 +92,7 @@ public class NetworkDiscovery : MonoBehaviour
     Socket socket;
     bool isServer;
     byte[] payload;
+    readonly byte[] buffer = new byte[1024];
     float nextSend;
 
     public void Initialize() => payload = Encoding.UTF8.GetBytes(broadcastData);
@@ -123,7 +124,6 @@ public class NetworkDiscovery : MonoBehaviour
             socket.SendTo(payload, new IPEndPoint(IPAddress.Loopback, broadcastPort));
             nextSend = Time.time + broadcastInterval / 1000f;
         }
-        var buffer = new byte[1024];
         while (!isServer && socket?.Available > 0)
         {
             EndPoint from = new IPEndPoint(IPAddress.IPv6Any, 0);
