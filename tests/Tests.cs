@@ -69,7 +69,7 @@ public class UiTests : PlayTest
         Assert.Equal((new Vector2(50, 25), new Vector2(20, 40)), (plain.anchoredPosition, fromStart.anchoredPosition));
 
         Frames(4);
-        Assert.Equal((Vector2.zero, Vector3.zero, new Vector3(1, 1, 0), 1), (plain.anchoredPosition, shrink.localScale, expand.localScale, finished));
+        Assert.Equal((Vector2.zero, Vector3.zero, new Vector3(1, 1, 1), 1), (plain.anchoredPosition, shrink.localScale, expand.localScale, finished));
     }
 
     [Fact]
@@ -127,6 +127,9 @@ public class UiTests : PlayTest
         Frames(2);
         Assert.Equal(new Vector2(400, 600), card.rect.size);
         Assert.Equal(new Vector3(10, 20, 0), card.position);
+        canvas.sizeDelta = new Vector2(300, 600);
+        Frames(1);
+        Assert.Equal(new Vector2(300, 450), card.rect.size);
     }
 
     [Fact]

@@ -13,8 +13,10 @@ public class SceneLoader : MonoBehaviour
     [HideInInspector]
     public string onStartName;
 
+#if UNITY_EDITOR
     [OnValueChanged("updateStrings")]
     public SceneAsset onStart;
+#endif
 #endregion
     // Start is called before the first frame update
     void Start()
@@ -31,6 +33,7 @@ public class SceneLoader : MonoBehaviour
 
     #region EditorFunctions
 
+#if UNITY_EDITOR
     [HideIf("NoStart")]
     [Button()]
     void EditTargetScene()
@@ -45,6 +48,7 @@ public class SceneLoader : MonoBehaviour
         else
             onStartName = "";
     }
+#endif
 
 
     bool NoStart()

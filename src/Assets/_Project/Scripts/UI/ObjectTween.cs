@@ -14,8 +14,8 @@ public class ObjectTween : MonoBehaviour
     private Vector2 _end;
 
     public bool shrink;
-    private Vector2 _sizeBegin;
-    private Vector2 _sizeEnd;
+    private Vector3 _sizeBegin;
+    private Vector3 _sizeEnd;
 
     public event finishedEvent Finished;
 
@@ -59,7 +59,7 @@ public class ObjectTween : MonoBehaviour
             var rt = transform as RectTransform;
             _timeElapsed += Time.deltaTime;
             rect.anchoredPosition = Vector2.Lerp(_begin, _end, _timeElapsed / totalTime);
-            transform.localScale = Vector2.Lerp(_sizeBegin, _sizeEnd, _timeElapsed / totalTime);
+            transform.localScale = Vector3.Lerp(_sizeBegin, _sizeEnd, _timeElapsed / totalTime);
 
         }
         else if(!_finished)

@@ -23,7 +23,7 @@ public class BestFitUISizing : MonoBehaviour
     public void SetAspectRatio()
     {
         var rect = transform as RectTransform;
-        Vector2 parentSize = rect.rect.size;
+        Vector2 parentSize = rect.rect.size - rect.sizeDelta;
         if (parentSize != _prevSize)
         {
             var initialPos = new Vector2(transform.position.x, transform.position.y);
@@ -37,7 +37,7 @@ public class BestFitUISizing : MonoBehaviour
             rect.offsetMin = halfDifference;
             rect.offsetMax = halfDifference * -1;
 
-            _prevSize = rect.rect.size;
+            _prevSize = parentSize;
             transform.position = initialPos;
         }
     }
