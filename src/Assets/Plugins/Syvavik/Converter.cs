@@ -33,11 +33,11 @@ public static class Converter
 
     public static Vector2 ToCanvasPercentSpace(Vector2 position)
     {
-        return new Vector2((float)position.x / Screen.width, (float)position.y / Screen.height);
+        return new Vector2(position.x / Screen.width, position.y / Screen.height);
     }
 
     public static Vector2 FromCanvasPercentSpace(Vector2 position)
     {
-        return new Vector2((float)position.x * Screen.width, (float)position.y * Screen.height);
+        return new Vector2(position.x * Screen.width, position.y * Screen.height);
     }
 }
