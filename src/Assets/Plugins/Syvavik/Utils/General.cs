@@ -25,8 +25,7 @@ namespace Assets.Plugins.Syvavik.Utils
 
         public static Color ShiftAlpha(this Color c, float alphaValue)
         {
-            var result = new Color(c.r, c.g, c.b, alphaValue);
-            return result;
+            return new Color(c.r, c.g, c.b, alphaValue);
         }
 
         public static Vector3 ZeroZ(this Vector3 v)
@@ -36,11 +35,9 @@ namespace Assets.Plugins.Syvavik.Utils
 
         public static void AbsorbTransform(this Transform t, Transform copy)
         {
-            var rt1 = t as RectTransform;
-            var rt2 = copy as RectTransform;
-            rt1.SetParent(copy.parent, false);
-            rt1.position = rt2.position;
-            rt1.rotation = rt2.rotation;
+            t.SetParent(copy.parent, false);
+            t.position = copy.position;
+            t.rotation = copy.rotation;
         }
     }
 }
