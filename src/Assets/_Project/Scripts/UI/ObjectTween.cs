@@ -34,11 +34,11 @@ public class ObjectTween : MonoBehaviour
         if(shrink)
         {
             _sizeBegin = transform.localScale;
-            _sizeEnd = Vector2.zero;
+            _sizeEnd = Vector3.zero;
         }
         else if(expand)
         {
-            _sizeBegin = Vector2.zero;
+            _sizeBegin = Vector3.zero;
             _sizeEnd = transform.localScale;
         }
         else
@@ -56,7 +56,6 @@ public class ObjectTween : MonoBehaviour
     {
         if(_timeElapsed < totalTime)
         {
-            var rt = transform as RectTransform;
             _timeElapsed += Time.deltaTime;
             rect.anchoredPosition = Vector2.Lerp(_begin, _end, _timeElapsed / totalTime);
             transform.localScale = Vector3.Lerp(_sizeBegin, _sizeEnd, _timeElapsed / totalTime);
