@@ -80,8 +80,8 @@ public class ObjectTween : MonoBehaviour
 
     public static ObjectTween CreateTweenWithTempObject(GameObject go, GameObject newParent, float totalTime = .5f)
     {
-        var rect = new GameObject("TempObject", typeof(RectTransform));
-        GeneralUtils.AbsorbTransform(rect.transform, go.transform);
+        var tempObject = new GameObject("TempObject", typeof(RectTransform));
+        GeneralUtils.AbsorbTransform(tempObject.transform, go.transform);
         go.transform.SetParent(newParent.transform, true);
 
         var tween = go.AddComponent<ObjectTween>();
@@ -92,7 +92,7 @@ public class ObjectTween : MonoBehaviour
 
         tween.Finished += () =>
         {
-            Destroy(rect);
+            Destroy(tempObject);
         };
 
         return tween;
