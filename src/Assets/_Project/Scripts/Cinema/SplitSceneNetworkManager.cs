@@ -45,8 +45,7 @@ public class SplitSceneNetworkManager : NetworkManager
                 break;
 
             case NetworkStartMode.Cinema:
-                var buttons = new List<Button>(FindObjectsOfType<Button>());
-                foreach (var btn in buttons)
+                foreach (var btn in FindObjectsOfType<Button>())
                 {
                     btn.gameObject.SetActive(false);
                 }
